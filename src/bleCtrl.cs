@@ -434,8 +434,7 @@ namespace LANNOTRA
             //To record value of this reading
             CmdDebug dlog = new CmdDebug("SetBLE_EnStatus");
 
-            // Unchecking the box sends nothing, so password protection stays as the device last
-            // had it; only the enabled state is ever written here.
+            // Unchecking the box sends 0 and no password, turning password protection off.
             if (ckEnPWD.Checked)
             {
                 err = BLEProtocol.SetBLE_EnableStatus(gIO, ref dlog, 1);
@@ -448,6 +447,8 @@ namespace LANNOTRA
                     err = BLEProtocol.SetBLE_Device_Password(gIO, ref dlog, txtPWD.Text);
                 }
             }
+            else
+                err = BLEProtocol.SetBLE_EnableStatus(gIO, ref dlog, 0);
 
             dlog = new CmdDebug("SetDeviceNum");
             // Convert.ToInt16 throws on empty or non-numeric text and on values outside

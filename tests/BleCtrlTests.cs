@@ -79,5 +79,11 @@ public class BleCtrlTests : IDisposable
         Assert.Equal("7", ctrl.Controls["txtDeviceNum"].Text);
         Assert.Equal("42", ctrl.Controls["txtGroupNum"].Text);
         Assert.Equal("-10 dBm", ctrl.Controls["cboRFPW"].Text);
+
+        // Unchecking Enable Password turns protection off.
+        enable.Checked = false;
+        apply.PerformClick();
+        Assert.Equal(0, io.EnableStatus);
+        Assert.False(enable.Checked);
     }
 }
