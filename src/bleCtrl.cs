@@ -451,12 +451,14 @@ namespace LANNOTRA
                 err = BLEProtocol.SetBLE_EnableStatus(gIO, ref dlog, 0);
 
             dlog = new CmdDebug("SetDeviceNum");
-            // Convert.ToInt16 throws on empty or non-numeric text and on values outside
-            // -32768..32767, ending the handler before any later setting is sent or committed.
-            err = BLEProtocol.SetBLE_Device_Num(gIO, ref dlog, Convert.ToInt16(txtDeviceNum.Text));
+            // Empty or non-numeric text, or a value outside -32768..32767, is not sent; the later
+            // settings still are, and the read-back shows the number the device keeps.
+            if (Int16.TryParse(txtDeviceNum.Text, out Int16 deviceNum))
+                err = BLEProtocol.SetBLE_Device_Num(gIO, ref dlog, deviceNum);
 
             dlog = new CmdDebug("SetGroupNum");
-            err = BLEProtocol.SetBLE_Group_Num(gIO, ref dlog, Convert.ToInt16(txtGroupNum.Text));
+            if (Int16.TryParse(txtGroupNum.Text, out Int16 groupNum))
+                err = BLEProtocol.SetBLE_Group_Num(gIO, ref dlog, groupNum);
 
             dlog = new CmdDebug("SetRFPower");
             // The combo index is sent as the power code, so list order matters: index 4 is "4

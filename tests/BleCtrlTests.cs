@@ -80,10 +80,17 @@ public class BleCtrlTests : IDisposable
         Assert.Equal("42", ctrl.Controls["txtGroupNum"].Text);
         Assert.Equal("-10 dBm", ctrl.Controls["cboRFPW"].Text);
 
-        // Unchecking Enable Password turns protection off.
+        // Unchecking Enable Password turns protection off; numbers that are not numbers are
+        // skipped, and the other settings are still sent.
         enable.Checked = false;
+        ctrl.Controls["txtDeviceNum"].Text = "";
+        ctrl.Controls["txtGroupNum"].Text = "abc";
+        ((ComboBox)ctrl.Controls["cboRFPW"]).SelectedIndex = 2;
         apply.PerformClick();
         Assert.Equal(0, io.EnableStatus);
         Assert.False(enable.Checked);
+        Assert.Equal(2, io.RFPower);
+        Assert.Equal("7", ctrl.Controls["txtDeviceNum"].Text);
+        Assert.Equal("42", ctrl.Controls["txtGroupNum"].Text);
     }
 }
