@@ -335,7 +335,6 @@ namespace LANNOTRA
         public short GetDeviceMac()
         {
             Int16 err = 0;
-            Int16 B = 0;
             String MAC = String.Empty;
 
 
@@ -424,12 +423,8 @@ namespace LANNOTRA
         private void btnBLE_Click(object sender, EventArgs e)
         {
             Int16 err = 0;
-            Int16 B = 0;
-            Int16 AC = 0;
-            Int16 REL = 0;
             // Only a zero (success) status from each call below is acted on; each step overwrites
             // err, so only the last status matters.
-            String MAC = String.Empty;
 
             //To record value of this reading
             CmdDebug dlog = new CmdDebug("SetBLE_EnStatus");
