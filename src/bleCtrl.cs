@@ -309,7 +309,7 @@ namespace LANNOTRA
         public short GetMasterInfo()
         {
             Int16 err = 0;
-            Int16 B = 0;
+            Int16 rssi = 0;
             String MAC = String.Empty;
 
             // To record value of this reading
@@ -321,11 +321,11 @@ namespace LANNOTRA
             }
 
             dlog = new CmdDebug("GetMacRSSI");
-            err = BLEProtocol.GetBLE_RSSI(gIO, ref dlog, ref B);
+            err = BLEProtocol.GetBLE_RSSI(gIO, ref dlog, ref rssi);
 
             if (err == 0)
             {
-                lbMasterRSSI.Text = B.ToString();
+                lbMasterRSSI.Text = rssi.ToString();
             }
             // Returns only the RSSI read's status; a failed MAC read is not reported if RSSI
             // succeeds.
@@ -355,35 +355,35 @@ namespace LANNOTRA
         public short GetDeviceInfo()
         {
             Int16 err = 0;
-            Int16 B = 0, AC = 0, REL = 0;
-            String MAC = String.Empty;
+            Int16 enableStatus = 0, number = 0, rfPower = 0;
+            String password = String.Empty;
 
             CmdDebug dlog = new CmdDebug("GetBLE_EnStatus");
-            err = BLEProtocol.GetBLE_EnableStatus(gIO, ref dlog, ref B);
+            err = BLEProtocol.GetBLE_EnableStatus(gIO, ref dlog, ref enableStatus);
             if (err == 0)
-                ckEnPWD.Checked = BoolOpt[B];
+                ckEnPWD.Checked = BoolOpt[enableStatus];
 
             dlog = new CmdDebug("GetPWD");
-            err = BLEProtocol.GetBLE_Password(gIO, ref dlog, ref MAC);
+            err = BLEProtocol.GetBLE_Password(gIO, ref dlog, ref password);
             if (err == 0)
-                txtPWD.Text = MAC;
+                txtPWD.Text = password;
 
             dlog = new CmdDebug("GetDeviceNum");
-            err = BLEProtocol.GetBLE_Device_Num(gIO, ref dlog, ref AC);
+            err = BLEProtocol.GetBLE_Device_Num(gIO, ref dlog, ref number);
             if (err == 0)
-                txtDeviceNum.Text = AC.ToString();
+                txtDeviceNum.Text = number.ToString();
 
             dlog = new CmdDebug("GetGroupNum");
-            err = BLEProtocol.GetBLE_Group_Num(gIO, ref dlog, ref AC);
+            err = BLEProtocol.GetBLE_Group_Num(gIO, ref dlog, ref number);
             if (err == 0)
-                txtGroupNum.Text = AC.ToString();
+                txtGroupNum.Text = number.ToString();
 
             dlog = new CmdDebug("GetRFPower");
-            err = BLEProtocol.GetBLE_FR_Power(gIO, ref dlog, ref REL);
-            // REL becomes the list index with no range check; a value outside 0..8 throws
+            err = BLEProtocol.GetBLE_FR_Power(gIO, ref dlog, ref rfPower);
+            // rfPower becomes the list index with no range check; a value outside 0..8 throws
             // ArgumentOutOfRangeException.
             if (err == 0)
-                cboRFPW.SelectedIndex = REL;
+                cboRFPW.SelectedIndex = rfPower;
 
             // Only the RF power read's status is returned; earlier read failures just leave their
             // fields unchanged.
